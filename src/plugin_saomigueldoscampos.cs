@@ -81,7 +81,7 @@ namespace plugins
 
             // The CpfCnpj comes from the request and becomes a folder name. CaminhoNoLote throws
             // ArgumentException if the combined path resolves outside the lotes folder.
-            string path = CaminhoNoLote(@"lotes\" + envio.EnviarLoteRpsEnvio.LoteRps.CpfCnpj.Item + @"\");
+            string path = CaminhoNoLote(@"lotes/" + envio.EnviarLoteRpsEnvio.LoteRps.CpfCnpj.Item + @"/");
 
             if (!Directory.Exists(path))
             {
@@ -212,7 +212,7 @@ namespace plugins
             try
             {
 
-                string path = @"lotes\" + envio.ConsultarLoteRpsEnvio.Prestador.CpfCnpj.Item + @"\";
+                string path = @"lotes/" + envio.ConsultarLoteRpsEnvio.Prestador.CpfCnpj.Item + @"/";
 
                 string nome_arquivo = envio.ConsultarLoteRpsEnvio.Prestador.CpfCnpj.Item + "." + envio.ConsultarLoteRpsEnvio.Protocolo;
                 // Called only for its check: it throws, landing in the catch below, when the name
@@ -292,7 +292,7 @@ namespace plugins
             Log.WriteLine("plugin_saomigueldoscampos BeltaroConsultarNfseRps v2 27/11/2020");
             try
             {
-                string path = @"lotes\" + envio.ConsultarNfseRpsEnvio.Prestador.CpfCnpj.Item + @"\";
+                string path = @"lotes/" + envio.ConsultarNfseRpsEnvio.Prestador.CpfCnpj.Item + @"/";
 
                 string nome_arquivo = envio.ConsultarNfseRpsEnvio.Prestador.CpfCnpj.Item + "." + envio.ConsultarNfseRpsEnvio.IdentificacaoRps.Numero + "." + envio.ConsultarNfseRpsEnvio.IdentificacaoRps.Serie;
                 CaminhoNoLote(path + nome_arquivo);
@@ -368,7 +368,7 @@ namespace plugins
             Log.WriteLine("plugin_saomigueldoscampos BeltaroConsultarNfse v2 27/11/2020");
             try
             {
-                string path = @"lotes\" + envio.ConsultarNfseFaixaEnvio.Prestador.CpfCnpj.Item + @"\";
+                string path = @"lotes/" + envio.ConsultarNfseFaixaEnvio.Prestador.CpfCnpj.Item + @"/";
 
                 string nome_arquivo = envio.ConsultarNfseFaixaEnvio.Prestador.CpfCnpj.Item + "." + Funcoes.FunGenericas.retornaNumeroNfse(envio.ConsultarNfseFaixaEnvio.Faixa.NumeroNfseFinal);
                 CaminhoNoLote(path + nome_arquivo);
