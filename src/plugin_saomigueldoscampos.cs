@@ -201,6 +201,9 @@ namespace plugins
 
         public void BeltaroEnviarLoteRpsSincrono(nfsetipos.BeltaroEnviarLoteRpsEnvio envio, string url, X509Certificate2 certificado, int tentativas, int intervalo, ref string resposta)
         {
+            // The city answers the upload at once, so tentativas and intervalo have nothing to wait
+            // for.
+            BeltaroEnviarLoteRps(envio, url, certificado, ref resposta);
         }
         /// <summary>
         /// Answered from the local file written by a successful send. The service is not contacted.
