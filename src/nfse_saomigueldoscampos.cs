@@ -719,6 +719,11 @@ namespace nfse_saomigueldoscampos
     [XmlType(Namespace = "http://www.abrasf.org.br/nfse.xsd")]
     public class tcInfNfse
     {
+        [XmlElement(DataType = "nonNegativeInteger")]
+        public string Numero;
+        public string CodigoVerificacao;
+        public DateTime DataEmissao;
+        public tcDeclaracaoPrestacaoServico DeclaracaoPrestacaoServico;
     }
 
     [XmlType(Namespace = "http://www.abrasf.org.br/nfse.xsd")]

@@ -287,8 +287,8 @@ namespace plugins
 
         /// <summary>
         /// Answered from the same local file as the batch query, here located by the RPS number and
-        /// series. Numero is used exactly as passed: the file name was built with leading zeros
-        /// removed, so the caller's value must match that form.
+        /// series. Numero goes through long.Parse, as in the send's file name, so leading zeros in
+        /// the caller's value don't matter.
         /// </summary>
         public void BeltaroConsultarNfseRps(nfsetipos.BeltaroConsultarNfseRpsEnvio envio, string url, X509Certificate2 certificado, ref string resposta)
         {
@@ -297,7 +297,7 @@ namespace plugins
             {
                 string path = @"lotes/" + envio.ConsultarNfseRpsEnvio.Prestador.CpfCnpj.Item + @"/";
 
-                string nome_arquivo = envio.ConsultarNfseRpsEnvio.Prestador.CpfCnpj.Item + "." + envio.ConsultarNfseRpsEnvio.IdentificacaoRps.Numero + "." + envio.ConsultarNfseRpsEnvio.IdentificacaoRps.Serie;
+                string nome_arquivo = envio.ConsultarNfseRpsEnvio.Prestador.CpfCnpj.Item + "." + long.Parse(envio.ConsultarNfseRpsEnvio.IdentificacaoRps.Numero) + "." + envio.ConsultarNfseRpsEnvio.IdentificacaoRps.Serie;
                 CaminhoNoLote(path + nome_arquivo);
 
 
@@ -575,15 +575,6 @@ namespace plugins
 
                     destTomador.RazaoSocial = origTomador.RazaoSocial;
 
-                    // For ExigibilidadeISS 4 the country comes from ComplementoServicos at the
-                    // same index, which must have an entry for each RPS. This runs only when a
-                    // Tomador exists.
-                    if (origServico.ExigibilidadeISS == 4)
-                    {
-                        if (orig.ComplementoServicos[i].Servico.CodigoPais != null)
-                            destServico.CodigoPais = orig.ComplementoServicos[i].Servico.CodigoPais;
-                    }
-
                     if (origTomador.Endereco != null)
                     {
                         destTomador.Endereco = new nfse_saomigueldoscampos.tcEndereco();
@@ -597,17 +588,26 @@ namespace plugins
                         // throws on a null Uf.
                         destTomador.Endereco.Uf = SelecionaUF(origTomador.Endereco.Uf);
 
-                        // This runs after the ExigibilidadeISS 4 step, so with an address present
-                        // that country is replaced. The value becomes "1058", or the service's own
-                        // CodigoPais whenever that is not null, even if it is empty.
+                        // With an address the country becomes "1058", or the service's own
+                        // CodigoPais when that is neither null nor empty. The ExigibilidadeISS 4
+                        // step below runs after this one.
                         destServico.CodigoPais = "1058";
 
-                        if (origServico.CodigoPais != null || origServico.CodigoPais == "")
+                        if (origServico.CodigoPais != null && origServico.CodigoPais != "")
                         {
                             destServico.CodigoPais = origServico.CodigoPais;
                         }
 
                         destTomador.Endereco.Cep = origTomador.Endereco.Cep;
+                    }
+
+                    // For ExigibilidadeISS 4 the country comes from ComplementoServicos at the
+                    // same index, which must have an entry for each RPS. This runs only when a
+                    // Tomador exists.
+                    if (origServico.ExigibilidadeISS == 4)
+                    {
+                        if (orig.ComplementoServicos[i].Servico.CodigoPais != null)
+                            destServico.CodigoPais = orig.ComplementoServicos[i].Servico.CodigoPais;
                     }
 
                     if (origTomador.Contato != null)
@@ -910,8 +910,29 @@ namespace plugins
             }
         }
 
+        /// <summary>
+        /// Copies the fields that the plug-in's own replies carry: number, verification code, issue
+        /// date, and the RPS identification, date and status with the competence.
+        /// </summary>
         private void ConverteNfse(nfse_saomigueldoscampos.tcInfNfse nfseOrig, nfsetipos.tcInfNfse nfseDest)
         {
+            nfseDest.Numero = nfseOrig.Numero;
+            nfseDest.CodigoVerificacao = nfseOrig.CodigoVerificacao;
+            nfseDest.DataEmissao = nfseOrig.DataEmissao;
+
+            var origInf = nfseOrig.DeclaracaoPrestacaoServico.InfDeclaracaoPrestacaoServico;
+            nfseDest.DeclaracaoPrestacaoServico = new nfsetipos.tcDeclaracaoPrestacaoServico();
+            nfseDest.DeclaracaoPrestacaoServico.InfDeclaracaoPrestacaoServico = new nfsetipos.tcInfDeclaracaoPrestacaoServico();
+            var destInf = nfseDest.DeclaracaoPrestacaoServico.InfDeclaracaoPrestacaoServico;
+
+            destInf.Rps = new nfsetipos.tcInfRps();
+            destInf.Rps.IdentificacaoRps = new nfsetipos.tcIdentificacaoRps();
+            destInf.Rps.IdentificacaoRps.Numero = origInf.Rps.IdentificacaoRps.Numero;
+            destInf.Rps.IdentificacaoRps.Serie = origInf.Rps.IdentificacaoRps.Serie;
+            destInf.Rps.IdentificacaoRps.Tipo = origInf.Rps.IdentificacaoRps.Tipo;
+            destInf.Rps.DataEmissao = origInf.Rps.DataEmissao;
+            destInf.Rps.Status = origInf.Rps.Status;
+            destInf.Competencia = origInf.Competencia;
         }
 
 

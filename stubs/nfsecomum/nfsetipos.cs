@@ -334,6 +334,10 @@ namespace nfsetipos
 
     public class tcInfNfse
     {
+        public string Numero;
+        public string CodigoVerificacao;
+        public DateTime DataEmissao;
+        public tcDeclaracaoPrestacaoServico DeclaracaoPrestacaoServico;
     }
 
     public class ConsultarNfseRpsResposta

@@ -57,7 +57,7 @@ namespace prefeitura
                 {
                     contexto = ouvinte.GetContext();
                 }
-                catch (Exception) when (!ouvinte.IsListening)
+                catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException)
                 {
                     return;
                 }
