@@ -38,7 +38,7 @@ namespace tests
             string lote = ConsultarLote("45.A");
             Assert.Contains("<Situacao>4</Situacao>", lote);
             Assert.Contains("<Numero>1</Numero>", lote);
-            // The RPS number as sent, leading zeros included, as the send named the file.
+            // Queried with the leading zeros it was sent with, which the file name drops.
             Assert.Contains("<CompNfse><Nfse><InfNfse><Numero>1</Numero>", ConsultarRps("000045"));
             Assert.Contains("<ListaNfse><CompNfse><Nfse><InfNfse><Numero>1</Numero>", nfse);
             Assert.Contains("<Numero>000045</Numero><Serie>A</Serie><Tipo>1</Tipo>", nfse);

@@ -34,7 +34,7 @@ namespace tests
         [Fact]
         public void Url_inalcancavel_segue_o_ramo_de_erro()
         {
-            string resposta = Enviar(Pedidos.Lote(), "http://localhost:" + PortaLivre() + "/webservice/ws_importarnfe_abrasf.php");
+            string resposta = Enviar(Pedidos.Lote(), "http://localhost:" + PortaLivre() + prefeitura.ServicoImportacao.Caminho);
 
             Assert.Contains("<ListaMensagemRetorno>", resposta);
             Assert.DoesNotContain("Protocolo", resposta);

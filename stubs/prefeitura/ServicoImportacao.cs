@@ -81,15 +81,15 @@ namespace prefeitura
             var documento = new XmlDocument();
             var ns = new XmlNamespaceManager(documento.NameTable);
             ns.AddNamespace("n", Abrasf);
+            XmlNode lote = null;
             try
             {
                 documento.LoadXml(arquivo ?? "");
+                lote = documento.SelectSingleNode("/n:EnviarLoteRpsEnvio/n:LoteRps", ns);
             }
             catch (XmlException)
             {
-                return Erro("Arquivo nao e um EnviarLoteRpsEnvio ABRASF");
             }
-            XmlNode lote = documento.SelectSingleNode("/n:EnviarLoteRpsEnvio/n:LoteRps", ns);
             XmlNode prestador = lote?.SelectSingleNode("n:CpfCnpj/n:Cnpj | n:CpfCnpj/n:Cpf", ns);
             XmlNodeList listaRps = lote?.SelectNodes("n:ListaRps/n:Rps", ns);
             if (prestador == null || listaRps.Count == 0 || !int.TryParse(lote.SelectSingleNode("n:QuantidadeRps", ns)?.InnerText, out int quantidade))
