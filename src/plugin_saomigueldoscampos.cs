@@ -187,8 +187,8 @@ namespace plugins
                     mensagem = mensagem.Replace("{", "").Replace("}", "").Replace("dados", "Erro");
                     mensagem = mensagem.Replace("\"", "");
                     // Codes are "E9" followed by the piece index, so the pieces give E91, E92 and
-                    // so on. Past nine pieces the code grows: E910.
-                    mensagem_retorno = mensagem_retorno + "<MensagemRetorno><Codigo>E9" + i + "</Codigo><Mensagem>" + mensagem + "</Mensagem></MensagemRetorno>";
+                    // so on. Past nine pieces the code grows: E910. The text is escaped for XML.
+                    mensagem_retorno = mensagem_retorno + "<MensagemRetorno><Codigo>E9" + i + "</Codigo><Mensagem>" + System.Security.SecurityElement.Escape(mensagem) + "</Mensagem></MensagemRetorno>";
                 }
                 resposta = "<EnviarLoteRpsResposta xmlns=\"http://www.abrasf.org.br/nfse.xsd\"><ListaMensagemRetorno>" + mensagem_retorno + "</ListaMensagemRetorno></EnviarLoteRpsResposta>";
 
