@@ -714,10 +714,10 @@ namespace plugins
                 lista[0].Nfse.versao = "2.00";
                 lista[0].Nfse.InfNfse = new nfsetipos.tcInfNfse();
 
-                var dest_inf_nfse = (nfse_saomigueldoscampos.tcInfNfse)origLista.CompNfse[0].Nfse.InfNfse;
-                var origInfNfse = lista[0].Nfse.InfNfse;
+                var origInfNfse = origLista.CompNfse[0].Nfse.InfNfse;
+                var destInfNfse = lista[0].Nfse.InfNfse;
 
-                ConverteNfse(dest_inf_nfse, origInfNfse);
+                ConverteNfse(origInfNfse, destInfNfse);
 
                 ((nfsetipos.ConsultarLoteRpsRespostaListaNfse)dest.Item).CompNfse = lista;
 
@@ -763,17 +763,17 @@ namespace plugins
             }
             else if (orig.Item.GetType() == typeof(nfse_saomigueldoscampos.tcCompNfse))
             {
-                nfsetipos.tcCompNfse envio = new nfsetipos.tcCompNfse();
-                envio.Nfse = new nfsetipos.tcNfse();
+                nfsetipos.tcCompNfse compNfse = new nfsetipos.tcCompNfse();
+                compNfse.Nfse = new nfsetipos.tcNfse();
 
-                envio.Nfse.InfNfse = new nfsetipos.tcInfNfse();
+                compNfse.Nfse.InfNfse = new nfsetipos.tcInfNfse();
 
                 var origInfNfse = ((nfse_saomigueldoscampos.tcCompNfse)orig.Item).Nfse.InfNfse;
-                var destInfNfse = envio.Nfse.InfNfse;
+                var destInfNfse = compNfse.Nfse.InfNfse;
 
                 ConverteNfse(origInfNfse, destInfNfse);
 
-                dest.Item = envio;
+                dest.Item = compNfse;
             }
 
 
@@ -830,10 +830,10 @@ namespace plugins
                 lista[0].Nfse.versao = "2.00";
                 lista[0].Nfse.InfNfse = new nfsetipos.tcInfNfse();
 
-                var disponiveis = (nfse_saomigueldoscampos.tcInfNfse)origLista.CompNfse[0].Nfse.InfNfse;
-                var dest_disponivel = lista[0].Nfse.InfNfse;
+                var origInfNfse = origLista.CompNfse[0].Nfse.InfNfse;
+                var destInfNfse = lista[0].Nfse.InfNfse;
 
-                ConverteNfse(disponiveis, dest_disponivel);
+                ConverteNfse(origInfNfse, destInfNfse);
 
                 ((nfsetipos.ConsultarNfseFaixaRespostaListaNfse)dest.Item).CompNfse = lista;
             }
