@@ -1,4 +1,3 @@
-using plugins;
 using nfsecomum;
 using RestSharp;
 using System;
@@ -7,14 +6,13 @@ using System.Xml.Serialization;
 using System.IO;
 using System.Xml;
 using System.Text;
-using System.Xml.Schema;
 
 
 namespace plugins
 {
     /// <summary>
     /// Plugin for one city's invoice web service. Sending converts the batch to the city's XML,
-    /// writes it under lotes\&lt;CpfCnpj&gt;\ and uploads it. The status queries never call the
+    /// writes it under lotes/&lt;CpfCnpj&gt;/ and uploads it. The status queries never call the
     /// service. They rebuild their replies from the small text files that a successful send leaves
     /// beside the XML.
     /// </summary>
@@ -46,7 +44,7 @@ namespace plugins
         public void BeltaroEnviarLoteRps(nfsetipos.BeltaroEnviarLoteRpsEnvio envio, string url, X509Certificate2 certificado, ref string resposta)
         {
 
-            Log.WriteLine("plugin_saomigueldoscampos BeltaroEnviarLoteRps v2 27/11/2020");
+            Log.WriteLine("plugin_saomigueldoscampos BeltaroEnviarLoteRps " + VERSAO);
 
             nfse_saomigueldoscampos.EnviarLoteRpsEnvio envio_v1 = ConverteEnviarLoteRpsEnvio(envio);
 
@@ -128,9 +126,9 @@ namespace plugins
                 var vetor_resposta = retorno.Split(new char[] { ',' });
                 if (vetor_resposta.Length > 0)
                 {
-                    string campo = vetor_resposta[1].ToString();
+                    string campo = vetor_resposta[1];
                     var partes = campo.Split(new char[] { ':' });
-                    nnfse = partes[3].ToString();
+                    nnfse = partes[3];
                     Log.WriteLine("Número NFS-e: " + nnfse);
                 }
 
@@ -181,7 +179,7 @@ namespace plugins
 
                 for (int i = 1; i < vetor_resposta.Length; i++)
                 {
-                    mensagem = vetor_resposta[i].ToString();
+                    mensagem = vetor_resposta[i];
                     // Braces and double quotes are removed and the key "dados" is renamed "Erro",
                     // so a piece like {"dados":"x"} becomes Erro:x.
                     mensagem = mensagem.Replace("{", "").Replace("}", "").Replace("dados", "Erro");
@@ -211,7 +209,7 @@ namespace plugins
         /// </summary>
         public void BeltaroConsultarLoteRps(nfsetipos.BeltaroConsultarLoteRpsEnvio envio, string url, X509Certificate2 certificado, ref string resposta)
         {
-            Log.WriteLine("plugin_saomigueldoscampos BeltaroConsultarLoteRps v2 27/11/2020");
+            Log.WriteLine("plugin_saomigueldoscampos BeltaroConsultarLoteRps " + VERSAO);
             try
             {
 
@@ -292,7 +290,7 @@ namespace plugins
         /// </summary>
         public void BeltaroConsultarNfseRps(nfsetipos.BeltaroConsultarNfseRpsEnvio envio, string url, X509Certificate2 certificado, ref string resposta)
         {
-            Log.WriteLine("plugin_saomigueldoscampos BeltaroConsultarNfseRps v2 27/11/2020");
+            Log.WriteLine("plugin_saomigueldoscampos BeltaroConsultarNfseRps " + VERSAO);
             try
             {
                 string path = @"lotes/" + envio.ConsultarNfseRpsEnvio.Prestador.CpfCnpj.Item + @"/";
@@ -368,7 +366,7 @@ namespace plugins
         /// </summary>
         public void BeltaroConsultarNfse(nfsetipos.BeltaroConsultarNfseEnvio envio, string url, X509Certificate2 certificado, ref string resposta)
         {
-            Log.WriteLine("plugin_saomigueldoscampos BeltaroConsultarNfse v2 27/11/2020");
+            Log.WriteLine("plugin_saomigueldoscampos BeltaroConsultarNfse " + VERSAO);
             try
             {
                 string path = @"lotes/" + envio.ConsultarNfseFaixaEnvio.Prestador.CpfCnpj.Item + @"/";
